@@ -825,6 +825,7 @@ namespace UpdateVICalls
                 // If the configuration is invalid, there isn't much we can do so just log that and end the processing.
                 if (!mUpdateConfiguration.ValidateConfiguration())
                 {
+                    LogMessage(mTranslator.Translate("UPDATE_VI_CALLS_APP_INVALID_CONFIGURATION") + "\r\n");
                     return;
                 }
 
