@@ -116,7 +116,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		public int VICallOptions => (int)Data.GetValNumber("VICallOptions", 0);
 
-		public LabVIEWNXGParameters Parameters => new LabVIEWNXGParameters(Data.Find("Parameters", true), FindGVI(GLLPath, QualifiedName));
+		public LabVIEWNXGParameters Parameters => new LabVIEWNXGParameters(Data.Find("Parameters") ?? new PropertyObject("Parameters"), FindGVI(GLLPath, QualifiedName));
 
 		private string FindFile(string file)
 		{
@@ -176,7 +176,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			data.SetValString("Checksum", (string)gvi.Attribute("Checksum") ?? "");
 			data.SetValString("Description", (string)gvi.Attribute("Description") ?? "");
 			data.SetValString("GLLLocation", gll);
-			PropertyObject oldParameters = data.Find("Parameters", true);
+			PropertyObject oldParameters = data.Find("Parameters") ?? new PropertyObject("Parameters");
 			var newParameters = new PropertyObject("Parameters");
 			foreach (XElement parameter in gvi.Elements("Parameter"))
 			{
@@ -250,7 +250,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		public LabVIEWNXGParameterTypes Type => (LabVIEWNXGParameterTypes)Enum.Parse(typeof(LabVIEWNXGParameterTypes), "LabVIEWNXGParameterType_" + mData.GetValString("Type"));
 
-		public LabVIEWNXGParameters Elements => new LabVIEWNXGParameters(mData.Find("Elements", true), mDefinition);
+		public LabVIEWNXGParameters Elements => new LabVIEWNXGParameters(mData.Find("Elements") ?? new PropertyObject("Elements"), mDefinition);
 
 		/// <summary>
 		/// True when the step's stored cluster elements no longer match the elements of the GVI's parameter.
