@@ -3,10 +3,7 @@
 # Exits non-zero on any failure; the last line is "N passed, N failed".
 set -o pipefail
 cd "$(dirname "$0")"
-missing=$(for p in mono-devel libmono-system-windows-forms4.0-cil libgdiplus xvfb xauth; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
-if [ -n "$missing" ]; then
-	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq --no-install-recommends $missing >/dev/null || exit 1
-fi
+./deps.sh || exit 1
 dotnet build tests/UpdateVICalls.Tests.csproj -nologo -v q || exit 1
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net452/xunit.console.exe"
 xvfb-run -a mono "$runner" tests/bin/Debug/net48/UpdateVICalls.Tests.dll -noshadow | tee test-output.txt

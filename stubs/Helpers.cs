@@ -48,11 +48,13 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices
 {
 	/// <summary>
 	/// Applies TestStand's theme to a form; the stand-in host has no theme, so forms keep the system look.
+	/// Setting the client size again makes Mono size the window to it (Mono shrinks a form whose border style changes after its ClientSize).
 	/// </summary>
 	public static class UIStyler
 	{
 		public static void ApplyStyle(Form form)
 		{
+			form.ClientSize = form.ClientSize;
 		}
 	}
 }
