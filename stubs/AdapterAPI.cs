@@ -382,9 +382,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		}
 	}
 
-	public class LabVIEWParameterElement
+	/// <summary>
+	/// What a LabVIEW parameter and a cluster element of one have in common; only the development system fills them.
+	/// </summary>
+	public abstract class LabVIEWParameterData
 	{
-		public string ElementCaption { get; }
 		public string TypeDisplayString { get; }
 		public string ValueExpr { get; }
 		public bool UseDefaultValue { get; }
@@ -399,20 +401,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		}
 	}
 
-	public class LabVIEWParameter
+	public class LabVIEWParameterElement : LabVIEWParameterData
+	{
+		public string ElementCaption { get; }
+	}
+
+	public class LabVIEWParameter : LabVIEWParameterData
 	{
 		public string ParameterCaption { get; }
-		public string TypeDisplayString { get; }
-		public string ValueExpr { get; }
-		public bool UseDefaultValue { get; }
-		public int ArrayDimensions { get; }
-		public LabVIEWParameterTypes Type { get; }
-		public LabVIEWParameterCategories Category { get; }
-		public LabVIEWParameterElements Elements { get; } = new LabVIEWParameterElements();
-
-		public bool IsClusterMappingInvalid(out string message)
-		{
-			throw new NotSupportedException("Needs the LabVIEW development system.");
-		}
 	}
 }
