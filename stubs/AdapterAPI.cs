@@ -116,7 +116,14 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		public int VICallOptions => (int)Data.GetValNumber("VICallOptions", 0);
 
-		public LabVIEWNXGParameters Parameters => new LabVIEWNXGParameters(Data.Find("Parameters") ?? new PropertyObject("Parameters"), FindGVI(GLLPath, QualifiedName));
+		public LabVIEWNXGParameters Parameters
+		{
+			get
+			{
+				string gll;
+				return new LabVIEWNXGParameters(Data.Find("Parameters") ?? new PropertyObject("Parameters"), FindGVIInGLL(out gll));
+			}
+		}
 
 		private string FindFile(string file)
 		{
@@ -126,9 +133,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			return absolutePath;
 		}
 
-		private XElement FindGVI(string file, string qualifiedName)
+		/// <summary>
+		/// The step's GVI in its G library, and where that library was found ("" when not found).
+		/// </summary>
+		private XElement FindGVIInGLL(out string gll)
 		{
-			return LabVIEWNXGAdapter.FindGVI(FindFile(file), qualifiedName);
+			gll = FindFile(GLLPath);
+			return LabVIEWNXGAdapter.FindGVI(gll, QualifiedName);
 		}
 
 		public void GetVIAbsolutePath(out string absolutePath)
@@ -144,8 +155,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool HavePropertiesChanged(out int flags, int options)
 		{
 			flags = 0;
-			string gll = FindFile(GLLPath);
-			XElement gvi = LabVIEWNXGAdapter.FindGVI(gll, QualifiedName);
+			string gll;
+			XElement gvi = FindGVIInGLL(out gll);
 			if (gvi != null)
 			{
 				flags |= 16;
@@ -166,8 +177,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		/// </summary>
 		public override void LoadPrototype(int options)
 		{
-			string gll = FindFile(GLLPath);
-			XElement gvi = LabVIEWNXGAdapter.FindGVI(gll, QualifiedName);
+			string gll;
+			XElement gvi = FindGVIInGLL(out gll);
 			if (gvi == null)
 			{
 				throw new COMException("Could not read the LabVIEW NXG VI '" + QualifiedName + "' from the G library '" + GLLPath + "'.", -17600);

@@ -380,12 +380,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal static PropertyObject FromXml(XElement element)
 		{
 			var property = new PropertyObject((string)element.Attribute("Name") ?? "");
-			LoadChildren(property, element);
-			return property;
-		}
-
-		internal static void LoadChildren(PropertyObject property, XElement element)
-		{
 			foreach (XAttribute attribute in element.Attributes().Where(a => a.Name != "Name"))
 			{
 				property.mChildren.Add(new PropertyObject(attribute.Name.LocalName, attribute.Value));
@@ -394,6 +388,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				property.mChildren.Add(FromXml(child));
 			}
+			return property;
 		}
 	}
 
@@ -409,7 +404,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			mSequenceFile = sequenceFile;
 		}
 
-		public string DisplayName => System.IO.Path.GetFileName(mSequenceFile.Path);
+		public string DisplayName => mName;
 
 		public bool Locked => mSequenceFile.mLocked;
 
@@ -459,7 +454,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				foreach (XElement stepElement in sequenceElement.Elements("Step"))
 				{
 					var properties = new PropertyObject((string)stepElement.Attribute("Name"));
-					PropertyObject.LoadChildren(properties, new XElement("Step", stepElement.Elements()));
+					properties.mChildren.AddRange(stepElement.Elements("Prop").Select(PropertyObject.FromXml));
 					var step = new Step(engine, (string)stepElement.Attribute("Name"), (string)stepElement.Attribute("Adapter"), (string)stepElement.Attribute("StepType"), properties);
 					StepGroups group = (StepGroups)Enum.Parse(typeof(StepGroups), "StepGroup_" + ((string)stepElement.Attribute("Group") ?? "Main"));
 					sequence.InsertStep(step, sequence.GetNumSteps(group), group);

@@ -57,6 +57,11 @@ namespace UpdateVICalls.Tests
 			return Application.OpenForms.OfType<T>().FirstOrDefault();
 		}
 
+		public static T Shown<T>() where T : Form
+		{
+			return Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+		}
+
 		public static T Control<T>(Control parent, string name) where T : Control
 		{
 			return (T)parent.Controls.Find(name, true).Single();

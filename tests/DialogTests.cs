@@ -33,7 +33,7 @@ namespace UpdateVICalls.Tests
 			UpdateVICallsDlg dialog = null;
 
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
-				() => (dialog = Form<UpdateVICallsDlg>()) != null && dialog.Visible,
+				() => (dialog = Shown<UpdateVICallsDlg>()) != null,
 				() =>
 				{
 					Assert.Equal("Update VI Calls", dialog.Text);
@@ -64,7 +64,7 @@ namespace UpdateVICalls.Tests
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
 				() =>
 				{
-					Form messageBox = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible);
+					Form messageBox = Shown<Form>();
 					messageBox?.Close();
 					return messageBox != null && messageBox.Text == "Update VI Calls" && !(messageBox is UpdateVICallsDlg);
 				});
@@ -80,11 +80,11 @@ namespace UpdateVICalls.Tests
 			UpdateVICallsDlg dialog = null;
 
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
-				() => (dialog = Form<UpdateVICallsDlg>()) != null && dialog.Visible && Click(dialog, "mPasswordsBtn"),
+				() => (dialog = Shown<UpdateVICallsDlg>()) != null && Click(dialog, "mPasswordsBtn"),
 				() =>
 				{
-					var passwords = Form<ConfigVIPasswordsDlg>();
-					if (passwords == null || !passwords.Visible)
+					var passwords = Shown<ConfigVIPasswordsDlg>();
+					if (passwords == null)
 					{
 						return false;
 					}
@@ -113,8 +113,8 @@ namespace UpdateVICalls.Tests
 				() => Form<ConfigVIPasswordsDlg>() == null && Click(dialog, "mPasswordsBtn"),
 				() =>
 				{
-					var passwords = Form<ConfigVIPasswordsDlg>();
-					if (passwords == null || !passwords.Visible)
+					var passwords = Shown<ConfigVIPasswordsDlg>();
+					if (passwords == null)
 					{
 						return false;
 					}
@@ -153,7 +153,7 @@ namespace UpdateVICalls.Tests
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
 				() =>
 				{
-					if ((dialog = Form<UpdateVICallsDlg>()) == null || !dialog.Visible)
+					if ((dialog = Shown<UpdateVICallsDlg>()) == null)
 					{
 						return false;
 					}
@@ -218,7 +218,7 @@ namespace UpdateVICalls.Tests
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
 				() =>
 				{
-					if ((dialog = Form<UpdateVICallsDlg>()) == null || !dialog.Visible)
+					if ((dialog = Shown<UpdateVICallsDlg>()) == null)
 					{
 						return false;
 					}
