@@ -135,6 +135,7 @@ namespace UpdateVICalls.Tests
 			log = standIn.Run(config);
 			Assert.StartsWith("\r\nThe log file path is not valid or the file cannot be written.\r\n", log);
 			Assert.DoesNotContain("Sequence File:", log);
+			Assert.Contains("Elapsed Time: 00:00:", log);
 		}
 
 		[Fact]

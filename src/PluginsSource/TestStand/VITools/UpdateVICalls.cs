@@ -795,6 +795,7 @@ namespace UpdateVICalls
         {
             mUpdatingFiles = true;
             mUpdateConfiguration = updateVICallsConfiguration;
+            mStartTime = DateTime.Now;
 
             try
             {
@@ -817,7 +818,6 @@ namespace UpdateVICalls
 
             try
             {
-                mStartTime = DateTime.Now;
                 mCachedPasswords = mUpdateConfiguration.CachedFilePasswords;
 
                 ReportHeader();
