@@ -321,24 +321,24 @@ namespace NationalInstruments.TestStand.Interop.API
 			Find(lookup, true).mValue = value;
 		}
 
-		public double GetValNumber(string lookupString, int options)
+		private PropertyObject FindExisting(string lookupString)
 		{
 			PropertyObject property = Find(lookupString);
 			if (property == null)
 			{
 				throw new COMException("Unknown variable or property name '" + lookupString + "'.", -17306);
 			}
-			return double.Parse(property.mValue, System.Globalization.CultureInfo.InvariantCulture);
+			return property;
+		}
+
+		public double GetValNumber(string lookupString, int options)
+		{
+			return double.Parse(FindExisting(lookupString).mValue, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public PropertyObject Clone(string lookupString, int options)
 		{
-			PropertyObject property = Find(lookupString);
-			if (property == null)
-			{
-				throw new COMException("Unknown variable or property name '" + lookupString + "'.", -17306);
-			}
-			return FromXml(property.ToXml());
+			return FromXml(FindExisting(lookupString).ToXml());
 		}
 
 		public void SetPropertyObject(string lookupString, int options, PropertyObject newValue)
