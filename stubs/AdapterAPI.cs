@@ -365,32 +365,29 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		}
 	}
 
-	public class LabVIEWParameters : IEnumerable
+	/// <summary>
+	/// A LabVIEW parameter list; only the development system fills it.
+	/// </summary>
+	public abstract class LabVIEWList<T> : IEnumerable
 	{
-		private List<LabVIEWParameter> mParameters = new List<LabVIEWParameter>();
+		private List<T> mItems = new List<T>();
 
-		public int Count => mParameters.Count;
+		public int Count => mItems.Count;
 
-		public LabVIEWParameter this[int index] => mParameters[index];
+		public T this[int index] => mItems[index];
 
 		public IEnumerator GetEnumerator()
 		{
-			return mParameters.GetEnumerator();
+			return mItems.GetEnumerator();
 		}
 	}
 
-	public class LabVIEWParameterElements : IEnumerable
+	public class LabVIEWParameters : LabVIEWList<LabVIEWParameter>
 	{
-		private List<LabVIEWParameterElement> mElements = new List<LabVIEWParameterElement>();
+	}
 
-		public int Count => mElements.Count;
-
-		public LabVIEWParameterElement this[int index] => mElements[index];
-
-		public IEnumerator GetEnumerator()
-		{
-			return mElements.GetEnumerator();
-		}
+	public class LabVIEWParameterElements : LabVIEWList<LabVIEWParameterElement>
+	{
 	}
 
 	/// <summary>
