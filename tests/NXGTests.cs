@@ -113,6 +113,11 @@ namespace UpdateVICalls.Tests
 			Assert.Contains("<Prop Name=\"GVIModule\" ProjectPath=\"Math.lvproject\" GLLPath=\"Math.gll\" QualifiedName=\"Math::Add.gvi\" ModuleQualifiedName=\"Add.gvi\" VICallOptions=\"0\" Checksum=\"200\"", saved);
 			Assert.DoesNotContain("Asynchronous LabVIEW NXG VI Call", saved);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(saved, "<Step "));
+
+			file = standIn.WriteSeq("rte.seq", StandIn.NXGStep("Run Add", "Add.gvi", "100", project: "None.lvproject", asynchronous: true));
+			log = Run(standIn, file, update: true);
+			Assert.Contains("* The step was updated with the new prototype.", log.Substring(log.IndexOf("Checking LabVIEW NXG VI calls in the run-time engine")));
+			Assert.Contains("Checksum=\"200\"", File.ReadAllText(file));
 		}
 
 		[Fact]

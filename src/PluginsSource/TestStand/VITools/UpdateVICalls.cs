@@ -2598,7 +2598,7 @@ namespace UpdateVICalls
             NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule lvnxgModule = lvStep.Module as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule;
             sequence.InsertStep(lvStep, stepIndex, stepGroup);
 
-            ProcessGVIs(seqFile, step, lvnxgModule, ref possibleProblemFound);
+            ProcessGVIs(seqFile, lvStep, lvnxgModule, ref possibleProblemFound);
 
             sequence.RemoveStep(stepIndex, stepGroup);
             step.AsPropertyObject().SetPropertyObject(ASYNCHRONOUS_GVI_MODULE_LOOKUP, 0, lvStep.AsPropertyObject().Clone(SDATA_PROPERTY_LOOKUP, (int)NationalInstruments.TestStand.Interop.API.PropertyOptions.PropOption_CopyAllFlags | (int)NationalInstruments.TestStand.Interop.API.PropertyOptions.PropOption_DoNotShareProperties));
