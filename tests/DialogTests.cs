@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,6 +16,11 @@ namespace UpdateVICalls.Tests
 		private static object Field(object owner, string name)
 		{
 			return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		private static void Escape(Form dialog)
+		{
+			dialog.GetType().GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { Keys.Escape });
 		}
 
 		private static bool CloseHelpTopic(int topic)
@@ -137,7 +143,7 @@ namespace UpdateVICalls.Tests
 		}
 
 		[Fact]
-		public void UpdateCallsRunsOnAWorkerAndCloseStopsIt()
+		public void UpdateCallsRunsOnAWorkerAndCloseOrEscapeStopsIt()
 		{
 			var standIn = new StandIn();
 			for (int i = 0; i < 100; i++)
@@ -149,6 +155,7 @@ namespace UpdateVICalls.Tests
 			UpdateVICallsDlg dialog = null;
 			Button update = null, close = null;
 			RichTextBox log = null;
+			Action stop = null;
 
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
 				() =>
@@ -179,15 +186,16 @@ namespace UpdateVICalls.Tests
 					Assert.Matches(@"Update completed\.\r?\nElapsed Time: \d\d:\d\d:\d\d\.\d+$", log.Text);
 					Assert.Equal(100, Regex.Matches(log.Text, "Status: Processed.").Count);
 					Assert.EndsWith(log.Text.Substring(log.Text.Length - 40).Replace("\r\n", "\n"), File.ReadAllText(logFile).Replace("\r\n", "\n"));
-					bool stopped = false;
 					log.TextChanged += (sender, e) =>
 					{
-						if (!stopped && log.Text.Contains("Sequence File:"))
+						if (stop != null && log.Text.Contains("Sequence File:"))
 						{
-							stopped = true;
-							close.PerformClick();
+							Action stopNow = stop;
+							stop = null;
+							stopNow();
 						}
 					};
+					stop = close.PerformClick;
 					update.PerformClick();
 					return true;
 				},
@@ -199,6 +207,18 @@ namespace UpdateVICalls.Tests
 					}
 					Assert.Contains("Update stopped by the user.", log.Text);
 					Assert.InRange(Regex.Matches(log.Text, "Status: Processed.").Count, 0, 99);
+					stop = () => Escape(dialog);
+					update.PerformClick();
+					return true;
+				},
+				() =>
+				{
+					if (!update.Enabled)
+					{
+						return false;
+					}
+					Assert.Same(dialog, Shown<UpdateVICallsDlg>());
+					Assert.Contains("Update stopped by the user.", log.Text);
 					return Click(dialog, "mCloseBtn");
 				});
 
@@ -235,7 +255,7 @@ namespace UpdateVICalls.Tests
 						return false;
 					}
 					Assert.DoesNotContain("Step: Clean", File.ReadAllText(logFile));
-					dialog.GetType().GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { Keys.Escape });
+					Escape(dialog);
 					return true;
 				});
 

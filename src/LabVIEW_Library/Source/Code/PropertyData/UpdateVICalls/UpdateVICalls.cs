@@ -43,12 +43,19 @@ namespace UpdateVICalls
             ForcePrototypeReload        = 2
         }
 
-        // Close the dialog when ESC is pressed without modifier keys
+        // Close the dialog, or stop updating as the Close button does, when ESC is pressed without modifier keys
         protected override bool ProcessDialogKey( Keys keyData )
         {
             if ( ( ModifierKeys == Keys.None ) && ( keyData == Keys.Escape ) )
             {
-                Close();
+                if ( mUpdateVICallsProcessor.UpdatingFiles )
+                {
+                    mUpdateVICallsProcessor.RequestStopUpdating();
+                }
+                else
+                {
+                    Close();
+                }
                 return true;
             }
 
