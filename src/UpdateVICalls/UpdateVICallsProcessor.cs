@@ -232,9 +232,9 @@ namespace UpdateVICalls
             uint count = 1;
             MULTI_QI[] mqis = new MULTI_QI[1];
 
-            var applicationGuid = new Guid("{00020400-0000-0000-C000-000000000046}");
-            mqis[0].pIID = Marshal.AllocHGlobal(Marshal.SizeOf(applicationGuid));
-            Marshal.StructureToPtr(applicationGuid, mqis[0].pIID, false);
+            var dispatchInterfaceId = new Guid("{00020400-0000-0000-C000-000000000046}");
+            mqis[0].pIID = Marshal.AllocHGlobal(Marshal.SizeOf(dispatchInterfaceId));
+            Marshal.StructureToPtr(dispatchInterfaceId, mqis[0].pIID, false);
             mqis[0].pItf = IntPtr.Zero;
             mqis[0].hr = 0;
 
@@ -1676,9 +1676,9 @@ namespace UpdateVICalls
 
             if (!possibleProblemFound)
             {
-                string lvnxgVIAbsolutePath = FindModuleFile(seqFile, projectPath);
+                string lvnxgProjectAbsolutePath = FindModuleFile(seqFile, projectPath);
                 string lvnxgGLLAbsolutePath = FindModuleFile(seqFile, gllPath);
-                if (string.IsNullOrEmpty(lvnxgVIAbsolutePath) && string.IsNullOrEmpty(lvnxgGLLAbsolutePath))
+                if (string.IsNullOrEmpty(lvnxgProjectAbsolutePath) && string.IsNullOrEmpty(lvnxgGLLAbsolutePath))
                 {
                     possibleProblemFound = true;
                     if (stepIndex != 0)
@@ -1707,7 +1707,7 @@ namespace UpdateVICalls
                 // but is also in the GLL
                 // we will use the RTE to handle the GLL versions of these
                 else if (!string.IsNullOrEmpty(lvnxgGLLAbsolutePath) && !String.IsNullOrEmpty(qualifiedName) 
-                && (lvnxgModule.VICallOptions & 0x02) == 0 && string.IsNullOrEmpty(lvnxgVIAbsolutePath))
+                && (lvnxgModule.VICallOptions & 0x02) == 0 && string.IsNullOrEmpty(lvnxgProjectAbsolutePath))
                 {
                     // We need to call 64-bit always so the GLL is skipped.
                     // we are not going to process the GVI so we have to indicate it wasn't processed so that
@@ -1760,13 +1760,13 @@ namespace UpdateVICalls
                     }
 
                     mCurrentStepLog.AppendFormat("{0} ", mTranslator.Translate("LOG_PROJECT_PATH"));
-                    if (string.IsNullOrEmpty(lvnxgVIAbsolutePath))
+                    if (string.IsNullOrEmpty(lvnxgProjectAbsolutePath))
                     {
                         mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_EMPTY_PATH"));
                     }
                     else
                     {
-                        mCurrentStepLog.AppendLine(lvnxgVIAbsolutePath);
+                        mCurrentStepLog.AppendLine(lvnxgProjectAbsolutePath);
                     }
 
                     mCurrentStepLog.AppendFormat("{0} ", mTranslator.Translate("LOG_MODULE_QUALIFIED_NAME"));
@@ -1810,11 +1810,11 @@ namespace UpdateVICalls
                         mCurrentStepLog.AppendLine(qualifiedName);
                     }
 
-                    bool viIsInGLL = !string.IsNullOrEmpty(lvnxgVIAbsolutePath) && !string.IsNullOrEmpty(viAbsolutePath);
-                    bool xgvIsInGLL = !string.IsNullOrEmpty(lvnxgGLLAbsolutePath) && propertiesChanged;
+                    bool viIsInProject = !string.IsNullOrEmpty(lvnxgProjectAbsolutePath) && !string.IsNullOrEmpty(viAbsolutePath);
+                    bool gviIsInGLL = !string.IsNullOrEmpty(lvnxgGLLAbsolutePath) && propertiesChanged;
 
                     // notify user the VI was not found in the project
-                    if (!string.IsNullOrEmpty(lvnxgVIAbsolutePath) && !string.IsNullOrEmpty(moduleQualifiedName) && string.IsNullOrEmpty(viAbsolutePath))
+                    if (!string.IsNullOrEmpty(lvnxgProjectAbsolutePath) && !string.IsNullOrEmpty(moduleQualifiedName) && string.IsNullOrEmpty(viAbsolutePath))
                     {
                         mCurrentStepLog.AppendFormat("{0}", mTranslator.Translate("LOG_LVNXGVI_NOT_FOUND_IN_PROJECT"));
                         mCurrentStepLog.AppendLine();
@@ -1834,7 +1834,7 @@ namespace UpdateVICalls
                         mCurrentStepLog.AppendLine();  // new line for step status
                     }
 
-                    if (!viIsInGLL && !xgvIsInGLL)
+                    if (!viIsInProject && !gviIsInGLL)
                     {
                         possibleProblemFound = true;
                         mCurrentStepLog.AppendFormat("{0} {1}", mTranslator.Translate("LOG_STEP_STATUS"), mTranslator.Translate("LOG_SKIP_FILE_NOT_FOUND"));
@@ -1846,11 +1846,11 @@ namespace UpdateVICalls
                     string lvnxgGLLVersionString = string.Empty;
                     try
                     {
-                        if (viIsInGLL)
+                        if (viIsInProject)
                         {
-                            lvnxgVIVersionString = (mEngine.GetAdapterByKeyName("LabVIEW NXG Adapter") as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGAdapter).GetVIVersion(lvnxgVIAbsolutePath, moduleQualifiedName);
+                            lvnxgVIVersionString = (mEngine.GetAdapterByKeyName("LabVIEW NXG Adapter") as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGAdapter).GetVIVersion(lvnxgProjectAbsolutePath, moduleQualifiedName);
                         }
-                        if (xgvIsInGLL)
+                        if (gviIsInGLL)
                         {
                             lvnxgGLLVersionString = (mEngine.GetAdapterByKeyName("LabVIEW NXG Adapter") as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGAdapter).GetVIVersion(lvnxgGLLAbsolutePath, qualifiedName);
                         }
@@ -1862,11 +1862,11 @@ namespace UpdateVICalls
                         return;
                     }
 
-                    if (viIsInGLL)
+                    if (viIsInProject)
                     {
                         mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_LVNXGVI_VERSION") + " " + lvnxgVIVersionString);
                     }
-                    if (xgvIsInGLL)
+                    if (gviIsInGLL)
                     {
                         mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_GLL_VERSION") + " " + lvnxgGLLVersionString);
                     }
@@ -1880,7 +1880,7 @@ namespace UpdateVICalls
                             if (propertiesChangedWasCalled)
                             {
                                 bool gllChanged = (callChainFlags & 1) != 0;
-                                bool propertiesCeckSumsChanged = (callChainFlags & 2) != 0;
+                                bool propertiesChecksumsChanged = (callChainFlags & 2) != 0;
                                 bool viIsRunning = (callChainFlags & 4) != 0;
                                 bool gllPathChanged = (callChainFlags & 8) != 0;
                                 if (viIsRunning)
@@ -1895,7 +1895,7 @@ namespace UpdateVICalls
                                 mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_STEP_STATUS"));
                                 if (!viIsRunning)
                                 {
-                                    if (!gllChanged && !propertiesCeckSumsChanged && !gllPathChanged)
+                                    if (!gllChanged && !propertiesChecksumsChanged && !gllPathChanged)
                                     {
                                         mCurrentStepLog.AppendFormat("* {0}\r\n", mTranslator.Translate("LOG_STATUS_NO_CHANGES"));
                                         if (!mUpdateConfiguration.ForceUpdateGVIPrototype)
@@ -1906,7 +1906,7 @@ namespace UpdateVICalls
                                     }
                                     else
                                     {
-                                        if (propertiesCeckSumsChanged)
+                                        if (propertiesChecksumsChanged)
                                         {
                                             possibleProblemFound = true;
                                             mCurrentStepLog.AppendFormat("* {0}\r\n", mTranslator.Translate("LOG_PROTOTYPE_CHANGED"));
@@ -2045,7 +2045,7 @@ namespace UpdateVICalls
                 return;
             }
 
-            bool xgvIsInGLL = !string.IsNullOrEmpty(lvnxgGLLAbsolutePath) && propertiesChanged;
+            bool gviIsInGLL = !string.IsNullOrEmpty(lvnxgGLLAbsolutePath) && propertiesChanged;
 
             if (!string.IsNullOrEmpty(qualifiedName) && !propertiesChanged)
             {
@@ -2060,7 +2060,7 @@ namespace UpdateVICalls
                 mCurrentStepLog.AppendLine();
             }
 
-            if (!xgvIsInGLL)
+            if (!gviIsInGLL)
             {
                 possibleProblemFound = true;
                 mCurrentStepLog.AppendFormat("{0} {1}", mTranslator.Translate("LOG_STEP_STATUS"), mTranslator.Translate("LOG_SKIP_FILE_NOT_FOUND"));
@@ -2071,7 +2071,7 @@ namespace UpdateVICalls
             string lvnxgGLLVersionString = string.Empty;
             try
             {
-                if (xgvIsInGLL)
+                if (gviIsInGLL)
                 {
                     lvnxgGLLVersionString = (mEngine.GetAdapterByKeyName("LabVIEW NXG Adapter") as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGAdapter).GetVIVersion(lvnxgGLLAbsolutePath, qualifiedName);
                 }
@@ -2083,7 +2083,7 @@ namespace UpdateVICalls
                 return;
             }
 
-            if (xgvIsInGLL)
+            if (gviIsInGLL)
             {
                 mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_GLL_VERSION") + " " + lvnxgGLLVersionString);
             }
@@ -2096,7 +2096,7 @@ namespace UpdateVICalls
                     if (propertiesChangedWasCalled)
                     {
                         bool gllChanged = (callChainFlags & 1) != 0;
-                        bool propertiesCeckSumsChanged = (callChainFlags & 2) != 0;
+                        bool propertiesChecksumsChanged = (callChainFlags & 2) != 0;
                         bool viIsRunning = (callChainFlags & 4) != 0;
                         bool gllPathChanged = (callChainFlags & 8) != 0;
                         if (viIsRunning)
@@ -2111,7 +2111,7 @@ namespace UpdateVICalls
                         mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_STEP_STATUS"));
                         if (!viIsRunning)
                         {
-                            if (!gllChanged && !propertiesCeckSumsChanged && !gllPathChanged)
+                            if (!gllChanged && !propertiesChecksumsChanged && !gllPathChanged)
                             {
                                 mCurrentStepLog.AppendFormat("* {0}\r\n", mTranslator.Translate("LOG_STATUS_NO_CHANGES"));
                                 if (!mUpdateConfiguration.ForceUpdateGVIPrototype)
@@ -2122,7 +2122,7 @@ namespace UpdateVICalls
                             }
                             else
                             {
-                                if (propertiesCeckSumsChanged)
+                                if (propertiesChecksumsChanged)
                                 {
                                     possibleProblemFound = true;
                                     mCurrentStepLog.AppendFormat("* {0}\r\n", mTranslator.Translate("LOG_PROTOTYPE_CHANGED"));
@@ -2365,9 +2365,9 @@ namespace UpdateVICalls
                 if (mUpdateConfiguration.ProcessGVI)
                 {
                     bool stepWasProcessed = true;
-                    NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule lvnxgeModule = step.Module as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule;
-                    ProcessGVIs(seqFile, stepIndex, step, lvnxgeModule, ref possibleProblemFound, ref stepWasProcessed);
-                    LogClusterMappingResults(stepWasProcessed, lvnxgeModule.Parameters);
+                    NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule lvnxgModule = step.Module as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule;
+                    ProcessGVIs(seqFile, stepIndex, step, lvnxgModule, ref possibleProblemFound, ref stepWasProcessed);
+                    LogClusterMappingResults(stepWasProcessed, lvnxgModule.Parameters);
                 }
             }
         }
