@@ -593,7 +593,6 @@ namespace UpdateVICalls
 
         private void LogFileInfo(NationalInstruments.TestStand.Interop.API.SequenceFile seqFile)
         {
-            NationalInstruments.TestStand.Interop.API.PropertyObjectFile propertyObject = seqFile.AsPropertyObjectFile();
             string path = !string.IsNullOrEmpty(seqFile.Path) ? seqFile.Path : seqFile.AsPropertyObjectFile().DisplayName;
             LogMessage(mTranslator.Translate("LOG_SEQFILE_PATH") + " " + path + "\r\n");
             LogMessage(mTranslator.Translate("LOG_SEQFILE_TYPE") + " " + GetSequenceFileType(seqFile) + "\r\n");
@@ -2203,12 +2202,10 @@ namespace UpdateVICalls
 
         private string GetVIVersionForModule(NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWModule lvModule)
         {
-            string priorString = null;
             string viAbsolutePath = null;
             lvModule.GetVIAbsolutePath(out viAbsolutePath);
             int priority;
-            priorString = mLVApp.GetVIVersion(viAbsolutePath, out priority);
-            return priorString;
+            return mLVApp.GetVIVersion(viAbsolutePath, out priority);
         }
 
         private void ProcessStepsInGroup(NationalInstruments.TestStand.Interop.API.SequenceFile seqFile, NationalInstruments.TestStand.Interop.API.Sequence sequence, NationalInstruments.TestStand.Interop.API.StepGroups stepGroup)
@@ -2237,7 +2234,6 @@ namespace UpdateVICalls
                     if (null != sequence && null != sequence.GetStep(stepIndex, stepGroup))
                     {
                         errMessage = mTranslator.Translate("UPDATE_VI_CALLS_APP_UPDATE_STEP_ERROR");
-                        NationalInstruments.TestStand.Interop.API.Step step = sequence.GetStep(stepIndex, stepGroup);
                         errMessage = errMessage.Replace("%1", sequence.GetStep(stepIndex, stepGroup).Name);
                     }
                     else
@@ -2380,7 +2376,7 @@ namespace UpdateVICalls
                 for (int i = 0; i < parameters.Count; i++)
                 {
                     string individualParamErrors = String.Empty;
-                    NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWParameter parameter = parameters[i] as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWParameter;
+                    NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWParameter parameter = parameters[i];
                     CheckClusterParameterMapping(parameter, ref individualParamErrors);
 
                     // check all the individual parameters for cluster errors
@@ -2417,7 +2413,7 @@ namespace UpdateVICalls
                 for (int i = 0; i < parameters.Count; i++)
                 {
                     string individualParamErrors = String.Empty;
-                    NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGParameter parameter = parameters[i] as NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGParameter;
+                    NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGParameter parameter = parameters[i];
                     CheckClusterParameterMapping(parameter, ref individualParamErrors);
 
                     // check all the individual parameters for cluster errors
@@ -3180,9 +3176,7 @@ namespace UpdateVICalls
 
         private string GetVIDescription(string description)
         {
-            string viDescription = "";
-
-            viDescription = MiscUtil.StringReplaceIgnoreCase(description, "<b>", "");
+            string viDescription = MiscUtil.StringReplaceIgnoreCase(description, "<b>", "");
             viDescription = MiscUtil.StringReplaceIgnoreCase(viDescription, "</b>", "");
             viDescription = MiscUtil.StringReplaceIgnoreCase(viDescription, "<append>", "");
             viDescription = MiscUtil.StringReplaceIgnoreCase(viDescription, "<err>", "");
