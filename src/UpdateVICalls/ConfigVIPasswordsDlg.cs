@@ -14,7 +14,6 @@ namespace UpdateVICalls
 
 		List<string> mPasswords = new List<string>();
 
-		#region Windows Form Designer generated code
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -223,5 +222,4 @@ namespace UpdateVICalls
 		}
 	#endregion
 	}
-	#endregion
 }
