@@ -79,7 +79,7 @@ namespace UpdateVICalls
                 }
                 catch ( System.Runtime.InteropServices.COMException ex )
                 {
-                    if ( ex.ErrorCode == 134480375 /*0x080403F7*/ )
+                    if ( ex.ErrorCode == 0x080401F7 )
                     {
                         // If this gets thrown it means that the LabVIEW executable environment var does not exist.
                         ( (IEngine)mEngine ).DisplayMessageBox( mTranslator.Translate( "LV_DEV_NOT_SET_TITLE" ), ex.Message, MsgBoxTypes.MB_TYPE_ICONINFORMATION );
