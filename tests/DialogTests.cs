@@ -84,6 +84,7 @@ namespace UpdateVICalls.Tests
 			var standIn = new StandIn();
 			var context = new SequenceContext(standIn.NewEngine(), null);
 			UpdateVICallsDlg dialog = null;
+			ConfigVIPasswordsDlg cancelled = null;
 
 			bool result = Run(() => SelectFilesToUpdates.SelectFilesToUpdate(context),
 				() => (dialog = Shown<UpdateVICallsDlg>()) != null && Click(dialog, "mPasswordsBtn"),
@@ -125,6 +126,7 @@ namespace UpdateVICalls.Tests
 						return false;
 					}
 					Assert.Equal(new[] { "beta" }, Control<ListBox>(passwords, "mPasswordsListBox").Items.Cast<string>());
+					cancelled = passwords;
 					Control<TextBox>(passwords, "mPasswordText").Text = "gamma";
 					Control<Button>(passwords, "mAddBtn").PerformClick();
 					return Click(passwords, "mCancelBtn");
@@ -136,6 +138,7 @@ namespace UpdateVICalls.Tests
 						return false;
 					}
 					Assert.Equal(new[] { "beta" }, (List<string>)Field(dialog, "mConfigVIPasswords"));
+					Assert.True(cancelled.IsDisposed);
 					return Click(dialog, "mCloseBtn");
 				});
 

@@ -406,6 +406,7 @@ namespace UpdateVICalls
                     {
                         mConfigVIPasswords = dlg.Passwords;
                     }
+                    dlg.Dispose();
                 }
 
                 private void mHelpBtn_Click( object sender, System.EventArgs e )
