@@ -83,8 +83,8 @@ namespace UpdateVICalls
                     {
                         // If this gets thrown it means that the LabVIEW executable environment var does not exist.
                         ( (IEngine)mEngine ).DisplayMessageBox( mTranslator.Translate( "LV_DEV_NOT_SET_TITLE" ), ex.Message, MsgBoxTypes.MB_TYPE_ICONINFORMATION );
-                        throw ex;
                     }
+                    throw ex;
                 }
 
                 mProcessorLogCallback = LogMessage;
