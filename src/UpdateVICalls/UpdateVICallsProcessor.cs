@@ -1090,7 +1090,7 @@ namespace UpdateVICalls
                     // For failures in the VI calling InvalidTypeDescriptorError VI: "config|CONFIG_INVALID_PROTOTYPE|<VI path>|<Error code>|<Source>|"
                     if (callErrorMessage.Contains("CONFIG_INVALID_PROTOTYPE"))
                     {
-                        int firstDelimter = callErrorMessage.IndexOf('|');
+                        int firstDelimter = callErrorMessage.IndexOf('|', callErrorMessage.IndexOf("CONFIG_INVALID_PROTOTYPE"));
                         int secondDelimter = callErrorMessage.IndexOf('|', firstDelimter + 1);
                         string viPath = callErrorMessage.Substring(firstDelimter + 1, secondDelimter - firstDelimter - 1);
                         updateMessage = mTranslator.Translate("CONFIG_INVALID_PROTOTYPE", "FLEXG_ADAPTER");
