@@ -958,6 +958,8 @@ namespace UpdateVICalls
             mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_EXPRESS_VI_NAME") + " " + lvModule.ExpressVIName);
             string expressVIName = string.Empty;
             lvModule.ExportVI(ref expressVIName, 0);
+            try
+            {
 
             int priority;
             string viVersionString = mLVApp.GetVIVersion(expressVIName, out priority);
@@ -1127,8 +1129,11 @@ namespace UpdateVICalls
                 string msg = mTranslator.Translate("LOG_NEWER_VI_VERSION");
                 mCurrentStepLog.AppendFormat("* {0} {1}\r\n", mTranslator.Translate("LOG_STEP_STATUS"), msg);
             }
-
-            File.Delete(expressVIName);
+            }
+            finally
+            {
+                File.Delete(expressVIName);
+            }
         }
 
         private void ProcessStandardVIs(NationalInstruments.TestStand.Interop.API.SequenceFile seqFile, int stepIndex, NationalInstruments.TestStand.Interop.API.Step step, NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWModule lvModule, ref bool possibleProblemFound)
@@ -1519,6 +1524,8 @@ namespace UpdateVICalls
             {
                 lvModule.GetVIAbsolutePath(out viAbsolutePath);
             }
+            try
+            {
             mCurrentStepLog.AppendLine(mTranslator.Translate("LOG_VI_VERSION") + " " + viVersionString);
 
             System.Version viVersion = new System.Version(SimpleLVAndLVNXGVersion(viVersionString, false));
@@ -1641,11 +1648,14 @@ namespace UpdateVICalls
                 string msg = mTranslator.Translate("LOG_NEWER_VI_VERSION");
                 mCurrentStepLog.AppendFormat("* {0} {1}\r\n", mTranslator.Translate("LOG_STEP_STATUS"), msg);
             }
-			
+            }
+            finally
+            {
 			if (viSavedAsTempFile)
 			{
 				File.Delete(viAbsolutePath);
 			}
+            }
         }
 
         private void ProcessGVIs(NationalInstruments.TestStand.Interop.API.SequenceFile seqFile, int stepIndex, NationalInstruments.TestStand.Interop.API.Step step, NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule lvnxgModule, ref bool possibleProblemFound, ref bool stepWasProcessed)
